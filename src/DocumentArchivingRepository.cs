@@ -1,7 +1,6 @@
 using Dapper;
 using WebApi.DataAccess.StoredProcedure;
 using WebApi.Models.DataModels;
-using WebApi.Models.ViewModels.DocumentArchiving;
 using WebApi.Models.DataModels.DocumentArchiving;
 using WebApi.Models.DataModels.UserModels;
 using System.Collections.Generic;

@@ -30,6 +30,36 @@ namespace WebApi.DataAccess.Data.Repository
 
         }
 
+        /// <summary>
+        /// Lists one page of the tenant's requests in the given status: every user's when userId is
+        /// 0, else that user's. Each date bound is optional and inclusive.
+        /// </summary>
+        public IEnumerable<UserAllEditTimeRequestsResultDTO> Get(string status, int pageNo = 1, int pageSize = 10, string searchQuery = null, int userId = 0, DateTime? _date_from = null, DateTime? _date_to = null)
+        {
+            int skip = pageSize * (pageNo - 1);
+            var requests = _context.Edit_Time_Requests.Where(s => s.status == status && (userId == 0 || s.user_id == userId));
+            if (_date_from.HasValue)
+            {
+                requests = requests.Where(s => s.date >= _date_from);
+            }
+            if (_date_to.HasValue)
+            {
+                requests = requests.Where(s => s.date <= _date_to);
+            }
+
+            return requests.Skip(skip).Take(pageSize).Select(s => new UserAllEditTimeRequestsResultDTO
+            {
+                id = s.id,
+                user_id = s.user_id,
+                category_id = s.category_id,
+                type = s.type,
+                date = s.date,
+                minutes = s.minutes,
+                reason = s.reason,
+                status = s.status
+            }).ToList();
+        }
+
         public IEnumerable<DaySummaryDTO> GetADaySummary(string date, int? userId = null)
         {
 

@@ -1,4 +1,3 @@
-using WebApi.Models.DataModels.ImmediateEvaluations;
 
 
 using Microsoft.EntityFrameworkCore;
@@ -8,7 +7,6 @@ using WebApi.DataAccess.StoredProcedure;
 using WebApi.Models.ViewModels;
 using WebApi.Models.ViewModels.ImmediateEvaluation;
 using Dapper;
-using WebApi.Models.DataModels.SettingConfigurationEvaluationModels;
 using SPName = WebApi.DataAccess.StoredProcedure.SPName;
 using WebApi.Models;
 using WebApi.Models.DataModels.UserModels;

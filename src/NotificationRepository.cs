@@ -3,9 +3,7 @@ using System;
 using System.Collections.Generic;
 using WebApi.DataAccess.StoredProcedure;
 using WebApi.Models;
-using WebApi.Models.ActiveDirectory;
 using WebApi.Models.DataModels;
-using WebApi.Models.DataModels.AdModels;
 using WebApi.Models.DataModels.UserModels;
 using WebApi.Models.ViewModels;
 

@@ -28,6 +28,29 @@ namespace WebApi.DataAccess.Data.Repository
         #endregion
         
         /// <summary>
+        /// Returns one page of the active user's requests with the given status. The date range
+        /// applies only when both ends are given, and keeps requests lying wholly inside it.
+        /// </summary>
+        public IEnumerable<TimeOffGetDTO> Get(string status, int pageNo = 1, int pageSize = 10, string searchQuery = null, DateTime? startDate = null, DateTime? endDate = null)
+        {
+            int skip = pageSize * (pageNo - 1);
+            var requests = _context.Time_Off_Requests.Where(s => s.user_id == _activeUser.UserId && s.status == status);
+            if (startDate.HasValue && endDate.HasValue)
+            {
+                requests = requests.Where(x => x.start_date >= startDate && x.end_date <= endDate);
+            }
+
+            return requests.Skip(skip).Take(pageSize).Select(s => new TimeOffGetDTO
+            {
+                id = s.id,
+                type = s.type,
+                start_date = s.start_date,
+                end_date = s.end_date,
+                status = s.status
+            }).ToList();
+        }
+
+        /// <summary>
         /// Joins the active user's schedule to the user row: leave balances come from the user,
         /// taken days and carry-over come from the schedule. Returns null when the user has no
         /// schedule row.

@@ -224,7 +224,8 @@ namespace WebApi.DataAccess.Data
         {
             // The connection string comes from the "WebApiDatabase" entry of the injected
             // configuration on every configure call.
-            options.UseMySql(Configuration.GetConnectionString("WebApiDatabase"));
+            var connectionString = Configuration.GetConnectionString("WebApiDatabase");
+            options.UseMySql(connectionString, ServerVersion.AutoDetect(connectionString));
         }
         public DbSet<User> Users { get; set; }
         public DbSet<Role> Roles { get; set; }

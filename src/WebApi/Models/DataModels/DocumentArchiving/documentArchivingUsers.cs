@@ -1,0 +1,6 @@
+namespace WebApi.Models.DataModels.DocumentArchiving
+{
+    public class documentArchivingUsers
+    {
+    }
+}

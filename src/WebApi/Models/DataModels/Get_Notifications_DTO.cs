@@ -1,0 +1,6 @@
+namespace WebApi.Models.DataModels
+{
+    public class Get_Notifications_DTO
+    {
+    }
+}

@@ -1,0 +1,15 @@
+using System;
+using WebApi.Models;
+
+namespace WebApi.Models.DataModels.TimeRequests
+{
+    public class Flex_Time_Request : BaseEntity
+    {
+        public int user_id { get; set; }
+        public string type { get; set; }
+        public int minutes { get; set; }
+        public DateTime date { get; set; }
+        public string reason { get; set; }
+        public string status { get; set; }
+    }
+}

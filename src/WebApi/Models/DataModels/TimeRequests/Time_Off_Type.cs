@@ -1,0 +1,8 @@
+using WebApi.Models;
+
+namespace WebApi.Models.DataModels.TimeRequests
+{
+    public class Time_Off_Type : BaseEntity
+    {
+    }
+}

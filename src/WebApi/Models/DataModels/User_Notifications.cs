@@ -1,0 +1,8 @@
+using WebApi.Models;
+
+namespace WebApi.Models.DataModels
+{
+    public class User_Notifications : BaseEntity
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using WebApi.Models;
+
+namespace WebApi.Models.Report
+{
+    public class ReportSchedule : BaseEntity
+    {
+    }
+}

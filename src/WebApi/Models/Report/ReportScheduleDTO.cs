@@ -1,0 +1,6 @@
+namespace WebApi.Models.Report
+{
+    public class ReportScheduleDTO
+    {
+    }
+}

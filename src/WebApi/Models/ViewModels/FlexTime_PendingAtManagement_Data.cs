@@ -1,0 +1,6 @@
+namespace WebApi.Models.ViewModels
+{
+    public class FlexTime_PendingAtManagement_Data
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace WebApi.Models.ViewModels.ImmediateEvaluation
+{
+    public class GetUsersListToProcessEvaluations_DTO
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace WebApi.Models.ViewModels.TimeRequest
+{
+    public class DepartmentTimeGapVM
+    {
+    }
+}

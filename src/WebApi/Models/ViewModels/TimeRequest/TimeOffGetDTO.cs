@@ -1,0 +1,13 @@
+using System;
+
+namespace WebApi.Models.ViewModels.TimeRequest
+{
+    public class TimeOffGetDTO
+    {
+        public int id { get; set; }
+        public string type { get; set; }
+        public DateTime start_date { get; set; }
+        public DateTime end_date { get; set; }
+        public string status { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace WebApi.Models.ViewModels.TimeRequest
+{
+    public class TimeOffReportDTO
+    {
+        public string user_name { get; set; }
+    }
+}

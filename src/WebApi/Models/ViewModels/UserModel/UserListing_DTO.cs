@@ -1,0 +1,6 @@
+namespace WebApi.Models.ViewModels.UserModel
+{
+    public class UserListing_DTO
+    {
+    }
+}
