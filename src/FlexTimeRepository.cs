@@ -99,8 +99,7 @@ namespace WebApi.DataAccess.Data.Repository
             // The tenant comes from the injected user, not from a caller argument.
             parameter.Add("tenantId", _activeUser.company_key);
             parameter.Add("userStatuses", _user_status);
-            // Request statuses are filled from _user_status, the same value as user statuses.
-            parameter.Add("requestStatuses", _user_status);
+            parameter.Add("requestStatuses", status);
             // The status argument is sent as the request type.
             parameter.Add("requestType", status);
             parameter.Add("dateFrom", _date_from);
