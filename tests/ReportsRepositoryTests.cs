@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Threading.Tasks;
 using WebApi.DataAccess.Data.Repository;
+using WebApi.DataAccess.StoredProcedure;
 using WebApi.Models.Report;
 using Xunit;
 using static WebApi.DataAccess.Tests.DatabaseFixture;
@@ -141,6 +142,19 @@ namespace WebApi.DataAccess.Tests
             var rows = Repo(t).TimeOffStatusLogs(null, 1, 10, null, null, "2024-06-01", "2024-06-30");
 
             Assert.Equal(new[] { ("Ann", "Max", "Vacation", 3, "Approved") }, rows.Select(r => (r.user_name, r.approver_name, r.type, r.start_date.Day, r.status)));
+        }
+
+        [Fact]
+        public async Task GetReportRunsTheEditTimeReportProcedure()
+        {
+            int t = _db.NewTenant();
+            int ann = _db.Insert("Users", new { tenant_id = t, user_name = "Ann" });
+            foreach (var (status, minutes) in new[] { ("Pending", 30), ("Approved", 45) })
+                _db.Insert("Edit_Time_Requests", new { tenant_id = t, user_id = ann, date = new DateTime(2024, 3, 4), minutes, status });
+
+            var rows = await Repo(t).GetReport(t, 1, 10, null, null, null, "Pending", null, null, null, null, SPName.GetEditTimeRequestsReport);
+
+            Assert.Equal(new[] { ("Ann", 30) }, rows.Select(r => (r.user_name, r.minutes)));
         }
 
         [Fact]

@@ -12,7 +12,7 @@ namespace WebApi.DataAccess.Migrations
     [Migration("20200902000000_TimeRequestProcedures")]
     public class TimeRequestProcedures : Migration
     {
-        private const string ReportParameters = "IN p_tenant_id INT, IN p_active_user_id INT, IN p_page_no INT, IN p_page_size INT, " +
+        internal const string ReportParameters = "IN p_tenant_id INT, IN p_active_user_id INT, IN p_page_no INT, IN p_page_size INT, " +
             "IN p_location_ids TEXT, IN p_department_ids TEXT, IN p_user_statuses TEXT, IN p_request_statuses TEXT, " +
             "IN p_request_type VARCHAR(50), IN p_date_from DATE, IN p_date_to DATE, IN p_user_ids TEXT";
 

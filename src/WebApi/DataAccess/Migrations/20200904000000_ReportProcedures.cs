@@ -43,6 +43,14 @@ namespace WebApi.DataAccess.Migrations
             migrationBuilder.Sql($"CREATE TABLE Log_Payroll_Update ({BaseColumns}, user_id INT NOT NULL, old_pay_rate DOUBLE NOT NULL DEFAULT 0, " +
                 "new_pay_rate DOUBLE NOT NULL DEFAULT 0, change_date DATETIME NOT NULL)");
 
+            // The report of edit-time requests that ReportsRepository.GetReport runs: the rows of
+            // GetEditTimeRequests for the same p_ parameters.
+            migrationBuilder.Sql($@"CREATE PROCEDURE GetEditTimeRequestsReport({TimeRequestProcedures.ReportParameters})
+BEGIN
+    CALL GetEditTimeRequests(p_tenant_id, p_active_user_id, p_page_no, p_page_size, p_location_ids, p_department_ids,
+        p_user_statuses, p_request_statuses, p_request_type, p_date_from, p_date_to, p_user_ids);
+END");
+
             // Attendance totals of every matching user: GetAttendanceUsers and GetExportAttendanceSummary
             // list them all, GetAttendanceSummary pages them and searches user names.
             foreach (var name in new[] { "GetAttendanceUsers", "GetExportAttendanceSummary" })
