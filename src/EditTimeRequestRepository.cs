@@ -47,7 +47,7 @@ namespace WebApi.DataAccess.Data.Repository
                 requests = requests.Where(s => s.date <= _date_to);
             }
 
-            return requests.Skip(skip).Take(pageSize).Select(s => new UserAllEditTimeRequestsResultDTO
+            return requests.OrderBy(s => s.id).Skip(skip).Take(pageSize).Select(s => new UserAllEditTimeRequestsResultDTO
             {
                 id = s.id,
                 user_id = s.user_id,

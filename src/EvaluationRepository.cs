@@ -43,6 +43,7 @@ namespace WebApi.DataAccess.Data.Repository
             // Only the active user's own requests with exactly the given status are returned.
             var query = from s in _context.Evaluation_Requests
                         where s.user_id == _activeUser.UserId && s.status == status
+                        orderby s.id
                         select new
                         {
                             s.id,
@@ -59,8 +60,7 @@ namespace WebApi.DataAccess.Data.Repository
             // Both branches page the same way; searchQuery does not filter the results.
             if (searchQuery != null)
             {
-                // No ordering precedes Skip/Take, so page contents follow whatever order the
-                // database returns.
+                // Pages follow the order by id set in the query.
                 query = query.Skip(ignoreRows).Take(pageSize);
             }
             else
@@ -108,18 +108,18 @@ namespace WebApi.DataAccess.Data.Repository
                 temp = temp.Where(x => x.date >= _date_from && x.date <= _date_to);
             }
 
+            // Pages are cut from rows ordered by name, then by approval; a search keeps the
+            // requesters whose name contains searchQuery.
+            temp = temp.OrderBy(x => x.user_name).ThenBy(x => x.evaluation_request_approval_id);
             if (searchQuery != null)
             {
-                temp = temp.Skip(ignoreRows).Take(pageSize);
+                temp = temp.Where(x => x.user_name.Contains(searchQuery)).Skip(ignoreRows).Take(pageSize);
             }
             else
             {
                 temp = temp.Skip(ignoreRows).Take(pageSize);
             }
 
-            // Ordering is applied after Skip/Take, so names are sorted only within the fetched
-            // page; the page itself is cut from the database's own row order, which can differ
-            // between calls.
             var listPendingEvaluationRequest = temp.OrderBy(x => x.user_name).ToList();
             return listPendingEvaluationRequest;
         }

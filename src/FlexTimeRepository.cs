@@ -39,6 +39,7 @@ namespace WebApi.DataAccess.Data.Repository
             // A pageNo below 1 gives a negative skip.
             int records = pageSize * (pageNo - 1);
             var request = _context.Flex_Time_Requests.Where(s => s.user_id == _activeUser.UserId && s.status == status)
+          .OrderByDescending(s => s.id)
           .Select(s => new
           {
               s.id,
@@ -52,28 +53,27 @@ namespace WebApi.DataAccess.Data.Repository
           });
 
 
-            // The range filter runs only when a start date is given; the end date is then used as
-            // it stands, even when null.
+            // The range filter runs only when a start date is given; a null end date leaves the
+            // range open.
             if (_date_from != null)
             {
-                request = request.Where(e => e.date >= _date_from && e.date <= _date_to);
+                request = request.Where(e => e.date >= _date_from && (_date_to == null || e.date <= _date_to));
             }
 
 
 
 
-            // Both branches page the same way, so searchQuery does not filter the results.
+            // A search keeps the requests whose reason contains searchQuery.
             if (searchQuery != null)
             {
-                request = request.Skip(records).Take(pageSize);
+                request = request.Where(e => e.reason.Contains(searchQuery)).Skip(records).Take(pageSize);
             }
             else
             {
                 request = request.Skip(records).Take(pageSize);
             }
 
-            // Paging runs in the database before any ordering, so the rows in a page are not
-            // chosen by id. Only that page is then sorted by id, newest first, in memory.
+            // The database orders by id, newest first, before paging; the page keeps that order.
             return request.ToList().OrderByDescending(x => x.id);
 
         }

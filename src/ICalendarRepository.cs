@@ -41,11 +41,11 @@ namespace WebApi.DataAccess.Data.Repository
             public List<CalendarEvent_DTO> Get(DateTime startDate,
                                                DateTime endDate)
             {
-                // An event is returned only when it lies wholly inside the range, so one that
-                // starts before startDate or ends after endDate is left out even if it overlaps.
+                // An event is returned when it overlaps the range, even if it starts before
+                // startDate or ends after endDate.
                 // The department and location lists are built per event inside the projection,
                 // matched on both the foreign key and the event id.
-                var dbResults = _context.Calendar_Events.Where(w => w.start_date >= startDate && w.end_date <= endDate).Select(s => new CalendarEvent_DTO
+                var dbResults = _context.Calendar_Events.Where(w => w.start_date <= endDate && w.end_date >= startDate).Select(s => new CalendarEvent_DTO
                 {
                     id = s.id,
                     title = s.title,
@@ -73,10 +73,10 @@ namespace WebApi.DataAccess.Data.Repository
                                         }).ToList()
                 }).ToList();
 
-                // Only approved requests lying wholly inside the range are added, and they carry
+                // Only approved requests overlapping the range are added, and they carry
                 // no departments or locations. Their ids come from the time-off table, so they can
                 // equal company event ids in the same list.
-                var timeOffRequests = _context.Time_Off_Requests.Where(ce => ce.status == "Approved" && ce.start_date >= startDate && ce.end_date <= endDate)
+                var timeOffRequests = _context.Time_Off_Requests.Where(ce => ce.status == "Approved" && ce.start_date <= endDate && ce.end_date >= startDate)
                                                .Join(_context.Users,
                                                 ce => ce.user_id,
                                                 u => u.user_id,

@@ -41,6 +41,7 @@ namespace WebApi.DataAccess.Data.Repository
             int skip = pageSize * (pageNo - 1);
             var OT = _context.Over_Time_Requests
                  .Where(s => s.user_id == _activeUser.UserId && s.status == status)
+                 .OrderBy(s => s.id)
                  .Select(s => new { s.id, s.status, s.minutes, s.date, s.reason});
 
             // The date range applies only when both ends are given; one end alone is ignored. Both
@@ -50,18 +51,17 @@ namespace WebApi.DataAccess.Data.Repository
                 OT = OT.Where(x => x.date >= startDate && x.date <= endDate);
             }
 
-            // Both branches page the same way, so searchQuery does not change the result.
+            // A search keeps the requests whose reason contains searchQuery.
             if (searchQuery != null)
 
             {
-                OT = OT.Skip(skip).Take(pageSize);
+                OT = OT.Where(x => x.reason.Contains(searchQuery)).Skip(skip).Take(pageSize);
             }
             else
             {
                 OT = OT.Skip(skip).Take(pageSize);
             }
-            // Skip and Take run without an OrderBy, so page contents depend on the order the
-            // database returns.
+            // Pages follow the order by id set before Skip and Take.
             return OT.ToList();
 
         }

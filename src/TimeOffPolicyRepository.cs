@@ -16,11 +16,10 @@ namespace WebApi.DataAccess.Data.Repository
 
         public List<CalendarEvent_DTO> Get(DateTime startDate, DateTime endDate)
         {
-            // Only events lying wholly inside the range are kept; one that starts before startDate
-            // or ends after endDate is left out even if it overlaps. Departments and locations are
-            // matched by a composite key of id and event id, so each event gets only its own apply
-            // rows.
-            List<CalendarEvent_DTO> calendarEvents = _context.Calendar_Events.Where(w => w.start_date >= startDate && w.end_date <= endDate).Select(s => new CalendarEvent_DTO
+            // Events overlapping the range are kept, even one that starts before startDate or ends
+            // after endDate. Departments and locations are matched by a composite key of id and
+            // event id, so each event gets only its own apply rows.
+            List<CalendarEvent_DTO> calendarEvents = _context.Calendar_Events.Where(w => w.start_date <= endDate && w.end_date >= startDate).Select(s => new CalendarEvent_DTO
             
             {
                 id = s.id,
@@ -44,9 +43,9 @@ namespace WebApi.DataAccess.Data.Repository
             }).ToList();
 
             // Time-off requests are matched only on the exact status "Approved" and use the same
-            // wholly-inside range rule as events. A request whose user_id has no user row is
+            // overlap rule as events. A request whose user_id has no user row is
             // dropped by the inner join.
-            List<CalendarEvent_DTO> timeOffCalEvents = _context.Time_Off_Requests.Where(ce => ce.status == "Approved" && ce.start_date >= startDate && ce.end_date <= endDate).Join(_context.Users, ce => ce.user_id, u => u.user_id, (ce, u) => new CalendarEvent_DTO()
+            List<CalendarEvent_DTO> timeOffCalEvents = _context.Time_Off_Requests.Where(ce => ce.status == "Approved" && ce.start_date <= endDate && ce.end_date >= startDate).Join(_context.Users, ce => ce.user_id, u => u.user_id, (ce, u) => new CalendarEvent_DTO()
             {
                 id = ce.id,
                 title = u.user_name + " " + ce.type,

@@ -40,7 +40,7 @@ namespace WebApi.DataAccess.Data.Repository
                 requests = requests.Where(x => x.start_date >= startDate && x.end_date <= endDate);
             }
 
-            return requests.Skip(skip).Take(pageSize).Select(s => new TimeOffGetDTO
+            return requests.OrderBy(s => s.id).Skip(skip).Take(pageSize).Select(s => new TimeOffGetDTO
             {
                 id = s.id,
                 type = s.type,

@@ -36,26 +36,29 @@ namespace WebApi.DataAccess.Tests
         public void FlexTimeGetListsOwnRequestsWithCompensations()
         {
             int t = _db.NewTenant();
-            var mine = _db.Insert("Flex_Time_Requests", new { tenant_id = t, user_id = 5, minutes = 60, date = new DateTime(2024, 4, 2), status = "Pending" });
+            var mine = _db.Insert("Flex_Time_Requests", new { tenant_id = t, user_id = 5, minutes = 60, date = new DateTime(2024, 4, 2), reason = "dentist", status = "Pending" });
             _db.Insert("Flex_Time_Requests", new { tenant_id = t, user_id = 6, date = new DateTime(2024, 4, 2), status = "Pending" });
             _db.Insert("Flex_Time_Requests", new { tenant_id = t, user_id = 5, date = new DateTime(2024, 4, 2), status = "Approved" });
-            _db.Insert("Flex_Time_Requests", new { tenant_id = t, user_id = 5, date = new DateTime(2024, 5, 2), status = "Pending" });
+            var may = _db.Insert("Flex_Time_Requests", new { tenant_id = t, user_id = 5, date = new DateTime(2024, 5, 2), status = "Pending" });
             foreach (var minutes in new[] { 20, 40 })
                 _db.Insert("Flex_Time_Request_Makeup_Compensations", new { tenant_id = t, flex_time_request_id = mine, date = new DateTime(2024, 4, 3), minutes });
             var context = _db.Context(_db.User(t, 5));
 
-            var rows = new FlexTimeRepository(context, _db.User(t, 5), new SP_Call(context))
-                .Get("Pending", _date_from: new DateTime(2024, 4, 1), _date_to: new DateTime(2024, 4, 30));
+            var repository = new FlexTimeRepository(context, _db.User(t, 5), new SP_Call(context));
+            var rows = repository.Get("Pending", _date_from: new DateTime(2024, 4, 1), _date_to: new DateTime(2024, 4, 30));
 
             Assert.Equal(new object[] { mine }, Column(rows, "id"));
             Assert.Equal(2, ((ICollection)Column(rows, "makeup_compensation")[0]).Count);
+            Assert.Equal(new object[] { may, mine }, Column(repository.Get("Pending", _date_from: new DateTime(2024, 4, 1)), "id"));
+            Assert.Equal(new object[] { may }, Column(repository.Get("Pending", pageSize: 1), "id"));
+            Assert.Equal(new object[] { mine }, Column(repository.Get("Pending", searchQuery: "dent"), "id"));
         }
 
         [Fact]
         public void OverTimeGetAppliesRangeOnlyWithBothBounds()
         {
             int t = _db.NewTenant();
-            var april = _db.Insert("Over_Time_Requests", new { tenant_id = t, user_id = 5, minutes = 90, date = new DateTime(2024, 4, 2), status = "Pending" });
+            var april = _db.Insert("Over_Time_Requests", new { tenant_id = t, user_id = 5, minutes = 90, date = new DateTime(2024, 4, 2), reason = "training", status = "Pending" });
             var may = _db.Insert("Over_Time_Requests", new { tenant_id = t, user_id = 5, minutes = 30, date = new DateTime(2024, 5, 2), status = "Pending" });
             _db.Insert("Over_Time_Requests", new { tenant_id = t, user_id = 6, date = new DateTime(2024, 4, 2), status = "Pending" });
             var context = _db.Context(_db.User(t, 5));
@@ -63,6 +66,7 @@ namespace WebApi.DataAccess.Tests
 
             Assert.Equal(new object[] { april }, Column(repository.Get("Pending", startDate: new DateTime(2024, 4, 1), endDate: new DateTime(2024, 4, 30)), "id"));
             Assert.Equal(new object[] { april, may }, Column(repository.Get("Pending", startDate: new DateTime(2024, 4, 1)), "id"));
+            Assert.Equal(new object[] { april }, Column(repository.Get("Pending", searchQuery: "train"), "id"));
         }
 
         [Fact]
@@ -91,7 +95,8 @@ namespace WebApi.DataAccess.Tests
             var decided = _db.Insert("Evaluation_Requests", new { tenant_id = t, user_id = active, evaluation_date = new DateTime(2024, 2, 2), status = "Pending" });
             var fromInactive = _db.Insert("Evaluation_Requests", new { tenant_id = t, user_id = inactive, evaluation_date = new DateTime(2024, 2, 1), status = "Pending" });
             _db.Insert("Evaluation_Requests", new { tenant_id = t, user_id = active, evaluation_date = new DateTime(2024, 2, 1), status = "Done" });
-            foreach (var (request, is_pending) in new[] { (pending, true), (decided, false), (fromInactive, true) })
+            var fromAl = _db.Insert("Evaluation_Requests", new { tenant_id = t, user_id = _db.Insert("Users", new { tenant_id = t, user_name = "Al", status = 1 }), evaluation_date = new DateTime(2024, 2, 3), status = "Pending" });
+            foreach (var (request, is_pending) in new[] { (pending, true), (decided, false), (fromInactive, true), (fromAl, true) })
                 _db.Insert("Evaluation_Request_Approvals", new { tenant_id = t, evaluation_request_id = request, user_id = manager, is_pending });
 
             var ofActive = _db.Context(_db.User(t, active));
@@ -100,9 +105,12 @@ namespace WebApi.DataAccess.Tests
                 .Get("Pending", startDate: new DateTime(2024, 2, 1), endDate: new DateTime(2024, 2, 1)), "id"));
 
             var ofManager = _db.Context(_db.User(t, manager));
-            var rows = new EvaluationRepository(ofManager, _db.User(t, manager), null).ShowPendingEvaluationRequestToUpperLevelManagement();
-            Assert.Equal(new object[] { pending }, Column(rows, "evaluation_request_id"));
-            Assert.Equal(new object[] { "Ann" }, Column(rows, "user_name"));
+            var repository = new EvaluationRepository(ofManager, _db.User(t, manager), null);
+            var rows = repository.ShowPendingEvaluationRequestToUpperLevelManagement();
+            Assert.Equal(new object[] { fromAl, pending }, Column(rows, "evaluation_request_id"));
+            Assert.Equal(new object[] { "Al", "Ann" }, Column(rows, "user_name"));
+            Assert.Equal(new object[] { "Al" }, Column(repository.ShowPendingEvaluationRequestToUpperLevelManagement(pageSize: 1), "user_name"));
+            Assert.Equal(new object[] { pending }, Column(repository.ShowPendingEvaluationRequestToUpperLevelManagement(searchQuery: "Ann"), "evaluation_request_id"));
         }
 
         [Fact]

@@ -200,12 +200,12 @@ namespace WebApi.DataAccess.Data
                             var created_date = entry.CurrentValues["created_date"];
                             entry.CurrentValues["tenant_id"] = _tenant_id;
                             entry.CurrentValues["created_date"] = time_now;
-                            entry.CurrentValues["created_by"] = this.user_id;
+                            entry.CurrentValues["created_by"] = this._user_id;
                             entry.CurrentValues["created_by_name"] = this._username;
                             break;
                         case EntityState.Modified:
                             entry.CurrentValues["modified_date"] = time_now;
-                            entry.CurrentValues["modified_by"] = this.user_id;
+                            entry.CurrentValues["modified_by"] = this._user_id;
                             entry.CurrentValues["modified_by_name"] = this._username;
                             break;
                     }
