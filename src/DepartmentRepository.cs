@@ -47,9 +47,7 @@ namespace WebApi.DataAccess.Data.Repository
                 finalListing = finalListing.OrderBy(s => s.department_name).Skip(recSkip).Take(pageSize);
             }
 
-            var result = finalListing.ToList();
-
-            return result;
+            return finalListing.ToList();
         }
 
         /// <summary>

@@ -120,8 +120,7 @@ namespace WebApi.DataAccess.Data.Repository
                 temp = temp.Skip(ignoreRows).Take(pageSize);
             }
 
-            var listPendingEvaluationRequest = temp.OrderBy(x => x.user_name).ToList();
-            return listPendingEvaluationRequest;
+            return temp.OrderBy(x => x.user_name).ToList();
         }
 
 

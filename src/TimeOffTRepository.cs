@@ -121,8 +121,7 @@ namespace WebApi.DataAccess.Data.Repository
             param.Add("tenantId", _activeUser.company_key);
             param.Add("userStatuses", _user_status);
             param.Add("requestStatuses", status);
-            // The cast gives Dapper a typed null for a parameter it still has to send.
-            param.Add("requestType", (string)null);
+            param.Add("requestType", null);
             param.Add("dateFrom", _date_from);
             param.Add("dateTo", _date_to);
 

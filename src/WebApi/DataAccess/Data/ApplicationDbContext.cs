@@ -32,7 +32,6 @@ namespace WebApi.DataAccess.Data
         public string _username { get; set; } = "system";
         public string _timezone { get; set; }
         private static IList<Type> _entityTypeCache;
-        ActiveUser user_id = new ActiveUser();
         /// <summary>
         /// With a null user every field keeps its default: company 0, user 0, name "system", no
         /// timezone. That means no stamping, and the query filter matches only rows whose tenant_id
@@ -63,9 +62,8 @@ namespace WebApi.DataAccess.Data
             _entityTypeCache =
                 GetReferencingAssemblies()
                     .SelectMany(a => a.DefinedTypes)
-                    .Select(t => new { assembly = t, type = t.AsType() })
-                    .Where(a => a.type.BaseType == typeof(BaseEntity))
-                    .Select(a => a.type)
+                    .Select(t => t.AsType())
+                    .Where(t => t.BaseType == typeof(BaseEntity))
                     .ToList();
 
             return _entityTypeCache;
@@ -176,7 +174,6 @@ namespace WebApi.DataAccess.Data
                     switch (entry.State)
                     {
                         case EntityState.Added:
-                            var created_date = entry.CurrentValues["created_date"];
                             // tenant_id is always overwritten with the current company, so a value
                             // set by the caller is discarded.
                             entry.CurrentValues["tenant_id"] = _tenant_id;
@@ -197,7 +194,6 @@ namespace WebApi.DataAccess.Data
                     switch (entry.State)
                     {
                         case EntityState.Added:
-                            var created_date = entry.CurrentValues["created_date"];
                             entry.CurrentValues["tenant_id"] = _tenant_id;
                             entry.CurrentValues["created_date"] = time_now;
                             entry.CurrentValues["created_by"] = this._user_id;
