@@ -78,12 +78,12 @@ namespace WebApi.DataAccess.Data.Repository
             // it and the requester's status is 1. A request with several pending approval rows for
             // the same user appears once per row.
             var temp = (from er in _context.Evaluation_Requests
-                        join otrapproval in _context.Evaluation_Request_Approvals on er.id equals otrapproval.evaluation_request_id
-                        where er.status == "Pending" && otrapproval.user_id == _activeUser.UserId && otrapproval.is_pending == true
+                        join approval in _context.Evaluation_Request_Approvals on er.id equals approval.evaluation_request_id
+                        where er.status == "Pending" && approval.user_id == _activeUser.UserId && approval.is_pending == true
                         select new
                         {
                             er = er,
-                            otrapproval = otrapproval
+                            approval = approval
                         })
                                           .Join(_context.Users
                                                 ,etr => etr.er.user_id
@@ -93,7 +93,7 @@ namespace WebApi.DataAccess.Data.Repository
                                           .Select(s => new
                                           {
                                               evaluation_request_id = s.etr.er.id,
-                                              evaluation_request_approval_id = s.etr.otrapproval.id,
+                                              evaluation_request_approval_id = s.etr.approval.id,
                                               user_id = s.etr.er.user_id,
                                               user_email = s.u.user_email,
                                               user_name = s.u.user_name,
@@ -209,7 +209,7 @@ namespace WebApi.DataAccess.Data.Repository
             try
             {
                 var connection = _context.Database.GetDbConnection();
-                string sp = "GetEvaluationResult";
+                string sp = SPName.GetEvaluationResult;
                 var param = new
                 {
                     tenantId = tenantId,

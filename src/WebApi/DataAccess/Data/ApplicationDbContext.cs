@@ -38,7 +38,7 @@ namespace WebApi.DataAccess.Data
         /// is 0.
         /// </summary>
         public ApplicationDbContext(IConfiguration configuration,
-            ActiveUser user, ClaimsPrincipal _c, IHttpContextAccessor httpContextAccessor)
+            ActiveUser user, ClaimsPrincipal principal, IHttpContextAccessor httpContextAccessor)
         {
             this.Configuration = configuration;
             if (user != null)
