@@ -12,7 +12,7 @@ using WebApi.Models.ViewModels.TimeRequest;
 namespace WebApi.DataAccess.Data.Repository
 {
     /// <summary>
-    /// Report jobs: report schedules through EF, the reports through stored procedures. The
+    /// Reports: report schedules through EF, the reports through stored procedures. The
     /// tenant and the acting user come from the injected ActiveUser, except where a method takes
     /// a tenant id.
     /// </summary>

@@ -4,7 +4,7 @@ using Microsoft.EntityFrameworkCore.Migrations;
 namespace WebApi.DataAccess.Migrations
 {
     /// <summary>
-    /// The tables that the jobs read besides those of BasicTableIntial. Users, Departments,
+    /// The tables that the repositories read besides those of BasicTableIntial. Users, Departments,
     /// Locations, Projects, Tasks and Edit_Time_Categories are keyed by their own id and filtered by
     /// their callers; the others carry the BaseEntity columns. Columns that no entity maps are read
     /// by the stored procedures.

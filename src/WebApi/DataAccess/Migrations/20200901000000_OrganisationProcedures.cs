@@ -4,7 +4,7 @@ using Microsoft.EntityFrameworkCore.Migrations;
 namespace WebApi.DataAccess.Migrations
 {
     /// <summary>
-    /// The stored procedures of the organisation and calendar jobs, and the archived-files table that
+    /// The stored procedures of the organisation and calendar reads, and the archived-files table that
     /// one of them counts. Each procedure declares the parameters its repository passes, under the
     /// same names, and takes list filters as comma-separated text where NULL or '' means no filter.
     /// </summary>
