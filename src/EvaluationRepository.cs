@@ -108,8 +108,8 @@ namespace WebApi.DataAccess.Data.Repository
                 temp = temp.Where(x => x.date >= _date_from && x.date <= _date_to);
             }
 
-            // Pages are cut from rows ordered by name, then by approval; a search keeps the
-            // requesters whose name contains searchQuery.
+            // Pages are cut from rows ordered by name, then by approval, and keep that order; a
+            // search keeps the requesters whose name contains searchQuery.
             temp = temp.OrderBy(x => x.user_name).ThenBy(x => x.evaluation_request_approval_id);
             if (searchQuery != null)
             {
@@ -120,7 +120,7 @@ namespace WebApi.DataAccess.Data.Repository
                 temp = temp.Skip(ignoreRows).Take(pageSize);
             }
 
-            return temp.OrderBy(x => x.user_name).ToList();
+            return temp.ToList();
         }
 
 

@@ -74,7 +74,7 @@ namespace WebApi.DataAccess.Data.Repository
             }
 
             // The database orders by id, newest first, before paging; the page keeps that order.
-            return request.ToList().OrderByDescending(x => x.id);
+            return request.ToList();
 
         }
 
