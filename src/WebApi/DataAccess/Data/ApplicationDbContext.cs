@@ -1,5 +1,6 @@
 using Microsoft.EntityFrameworkCore;
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -32,6 +33,7 @@ namespace WebApi.DataAccess.Data
         public string _username { get; set; } = "system";
         public string _timezone { get; set; }
         private static IList<Type> _entityTypeCache;
+        private static readonly ConcurrentDictionary<string, ServerVersion> _serverVersionCache = new ConcurrentDictionary<string, ServerVersion>();
         /// <summary>
         /// With a null user every field keeps its default: company 0, user 0, name "system", no
         /// timezone. That means no stamping, and the query filter matches only rows whose tenant_id
@@ -219,9 +221,10 @@ namespace WebApi.DataAccess.Data
         protected override void OnConfiguring(DbContextOptionsBuilder options)
         {
             // The connection string comes from the "WebApiDatabase" entry of the injected
-            // configuration on every configure call.
+            // configuration on every configure call; the server version is detected once per
+            // connection string, not on every context.
             var connectionString = Configuration.GetConnectionString("WebApiDatabase");
-            options.UseMySql(connectionString, ServerVersion.AutoDetect(connectionString));
+            options.UseMySql(connectionString, _serverVersionCache.GetOrAdd(connectionString, ServerVersion.AutoDetect));
         }
         public DbSet<User> Users { get; set; }
         public DbSet<Role> Roles { get; set; }
